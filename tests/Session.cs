@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+internal static class Session
+{
+    /// <summary>Opens a window with the given input lines on standard input and returns what it printed.</summary>
+    internal static string Run(string input, Action open)
+    {
+        var output = new StringWriter();
+        Console.SetIn(new StringReader(input));
+        Console.SetOut(output);
+        open();
+        return output.ToString();
+    }
+
+    internal static unsafe double Double(void* instance, int offset) => *(double*)((byte*)instance + offset);
+
+    internal static unsafe int Int(void* instance, int offset) => *(int*)((byte*)instance + offset);
+
+    internal static unsafe string Text(void* instance, int offset) => Module1.CStringText((ATL.aw*)((byte*)instance + offset));
+}
