@@ -194,7 +194,6 @@ internal partial class Module1
     }
 
     static readonly Dictionary<int, object> CriticalSections = new();
-    internal static int LastError;
 
     /// <summary>InitializeCriticalSectionEx.</summary>
     internal static unsafe int clu(_RTL_CRITICAL_SECTION* section, uint spinCount, uint flags)
@@ -219,7 +218,7 @@ internal partial class Module1
         Monitor.Exit(CriticalSections[(int)section]);
     }
 
-    internal static int GetLastError() => LastError;
+    internal static int GetLastError() => Marshal.GetLastSystemError();
 
     internal static unsafe int lstrlenW(char* text) => text == null ? 0 : new string(text).Length;
 }

@@ -36,6 +36,10 @@ internal partial class Module1
     internal static int EnableWindow(int handle, int enable)
     {
         var window = FromHandle(handle);
+        if (window == null)
+        {
+            return 0;
+        }
         bool wasDisabled = !window.Enabled;
         if (window.Enabled != (enable != 0))
         {
