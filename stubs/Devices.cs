@@ -17,8 +17,11 @@ internal partial class Module1
     /// <summary>BROWSEINFO's 4-byte callback slot holds the index this returns.</summary>
     internal static unsafe int RegisterBrowseCallback(delegate*<int, uint, int, int, int> callback)
     {
-        BrowseCallbacks.Add((nint)callback);
-        return BrowseCallbacks.Count - 1;
+        if (!BrowseCallbacks.Contains((nint)callback))
+        {
+            BrowseCallbacks.Add((nint)callback);
+        }
+        return BrowseCallbacks.IndexOf((nint)callback);
     }
 
     /// <summary>
