@@ -40,7 +40,20 @@ internal partial class Module1
         Construct<CDlgVolumeSetting>(&VolumeSettingGetRuntimeClass, &VolumeSettingDoDataExchange, null);
 
     internal static unsafe CGeigerDlg* NewGeigerDlg() =>
-        Construct<CGeigerDlg>(&GeigerDialogGetRuntimeClass, &GeigerDialogDoDataExchange, &GeigerDialogGetMessageMap);
+        Construct<CGeigerDlg>(&GeigerDialogGetRuntimeClass, &GeigerDialogDoDataExchange, &GeigerDialogGetMessageMap, &GeigerDialogOnInitDialog);
+
+    /// <summary>The records go on from where the last run stored them.</summary>
+    internal static unsafe int GeigerDialogOnInitDialog(CGeigerDlg* dialog)
+    {
+        cmb((CDialog*)dialog);
+        var archive = Module1.ArchiveOpen("geiger.dat", true);
+        if (archive != null)
+        {
+            Module1.SerializeGeigerRecordArray((ev*)((nint)dialog + 208), archive);
+            Module1.ArchiveClose(archive);
+        }
+        return 1;
+    }
 
     internal static unsafe COwlDlg* NewOwlDlg() => Construct<COwlDlg>(&OwlDialogGetRuntimeClass, &OwlDialogDoDataExchange, &OwlDialogGetMessageMap);
 
@@ -229,6 +242,23 @@ internal partial class Module1
         {
             CameraMonitor.Module1.CreateDialog((CDialog*)window, 0, null);
             Console.WriteLine($"ended {RunDialog(window)}");
+        }
+        else if (name == "CDlgSetting")
+        {
+            var addresses = (bc*)((nint)window + 212);
+            var archive = args.Length == 1 ? ArchiveOpen("address.dat", true) : null;
+            if (archive != null)
+            {
+                SerializeUserAddressArray(addresses, archive);
+                ArchiveClose(archive);
+            }
+            int result = DoModal(window);
+            if (result == 1 && (archive = ArchiveOpen("address.dat", false)) != null)
+            {
+                SerializeUserAddressArray(addresses, archive);
+                ArchiveClose(archive);
+            }
+            Console.WriteLine($"DoModal {result}");
         }
         else
         {

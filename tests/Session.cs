@@ -15,6 +15,21 @@ internal static class Session
         return output.ToString();
     }
 
+    /// <summary>Runs in a new empty working folder, where the program keeps its files.</summary>
+    internal static void InTempFolder(Action run)
+    {
+        string outer = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = Directory.CreateTempSubdirectory().FullName;
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Environment.CurrentDirectory = outer;
+        }
+    }
+
     internal static unsafe double Double(void* instance, int offset) => *(double*)((byte*)instance + offset);
 
     internal static unsafe int Int(void* instance, int offset) => *(int*)((byte*)instance + offset);

@@ -16,53 +16,33 @@ public unsafe class WindowTests
     }
 
     [Fact]
-    public void GeigerTicksAreRecordedAndStored()
+    public void GeigerTicksAreRecordedStoredAndGoOnInTheNextRun() => InTempFolder(() =>
     {
-        string outer = Environment.CurrentDirectory;
-        Environment.CurrentDirectory = Directory.CreateTempSubdirectory().FullName;
-        try
-        {
-            string output = Run("pulses 5\ntimer 26\ntimer 26\npulses 7\ntimer 27\nsize 100 100\nclose\n", () => Module1.Main(new[] { "CGeigerDlg" }));
-            Assert.Contains("redraw\nredraw\nredraw\nwrote geiger.dat (50 bytes)\nsize 320 240\nend 2\nkill timer 26\nkill timer 27\nwrote geiger.dat", output);
-            var records = (ev*)Module1.@new(20);
-            var archive = Module1.ArchiveOpen("geiger.dat", true);
-            Module1.SerializeGeigerRecordArray(records, archive);
-            Module1.ArchiveClose(archive);
-            Assert.Equal(3, Int(records, 8));
-            Assert.Equal((5, 0, 7), (Int((void*)Int(records, 4), 8), Int((void*)Int(records, 4), 24), Int((void*)Int(records, 4), 40)));
-            Run("endsession\n", () => Module1.Main(new[] { "CGeigerDlg" }));
-            Assert.Equal(2, new FileInfo("geiger.dat").Length);
-        }
-        finally
-        {
-            Environment.CurrentDirectory = outer;
-        }
-    }
+        string output = Run("pulses 5\ntimer 26\ntimer 26\npulses 7\ntimer 27\nsize 100 100\nclose\n", () => Module1.Main(new[] { "CGeigerDlg" }));
+        Assert.Contains("redraw\nredraw\nredraw\nwrote geiger.dat (50 bytes)\nsize 320 240\nend 2\nkill timer 26\nkill timer 27\nwrote geiger.dat", output);
+        output = Run("pulses 2\ntimer 26\nendsession\n", () => Module1.Main(new[] { "CGeigerDlg" }));
+        Assert.StartsWith("redraw\nwrote geiger.dat (66 bytes)\n", output);
+        byte[] stored = File.ReadAllBytes("geiger.dat");
+        Assert.Equal((4, 5, 0, 7, 2), (stored[0], stored[10], stored[26], stored[42], stored[58]));
+    });
 
     [Fact]
-    public void AddressesAndRecordsStoreAndLoadCountFirst()
+    public void AddressListIsStoredOnOkAndLoadedWhenNoneAreGiven() => InTempFolder(() =>
     {
-        string path = Path.GetTempFileName();
-        var stored = CameraMonitor.Module1.NewSetting(new[] { "a@example.org", new string('x', 300) });
-        var first = (CUserAddress*)Int(stored, 216);
+        string output = Run("select 1003 1\nclick 1055\nclick 1\n",
+            () => Module1.Main(new[] { "CDlgSetting", "a@example.org", "b@example.org", "c@example.org" }));
+        Assert.EndsWith("end 1\nwrote address.dat (94 bytes)\nDoModal 1\n", output);
+        output = Run("select 1003 0\nclick 1055\nclick 2\n", () => Module1.Main(new[] { "CDlgSetting" }));
+        Assert.Contains("list 1003 cleared\nlist 1003 add a@example.org\nlist 1003 add c@example.org\nlist 1003 cleared\nlist 1003 add c@example.org\n", output);
+        Assert.DoesNotContain("wrote", output);
+        Assert.Equal(94, new FileInfo("address.dat").Length);
+        var dialog = CameraMonitor.Module1.NewSetting(new[] { "a@example.org" });
+        var first = (CUserAddress*)Int(dialog, 216);
         *(int*)((byte*)first + 8) = 1;
-        *(int*)((byte*)first + 36) = 4;
-        var archive = Module1.ArchiveOpen(path, false);
-        Module1.SerializeUserAddressArray((bc*)((byte*)stored + 212), archive);
-        Module1.ArchiveClose(archive);
-        Assert.Equal((byte)2, File.ReadAllBytes(path)[0]);
-        var loaded = CameraMonitor.Module1.NewSetting(new[] { "old" });
-        archive = Module1.ArchiveOpen(path, true);
-        Module1.SerializeUserAddressArray((bc*)((byte*)loaded + 212), archive);
-        Module1.ArchiveClose(archive);
-        var elements = (void*)Int(loaded, 216);
-        Assert.Equal(2, Int(loaded, 220));
-        Assert.Equal(("a@example.org", 1, new string('x', 300), 4), (Text(elements, 0), Int(elements, 8), Text(elements, 20), Int(elements, 36)));
         var copy = (CUserAddress*)Module1.@new(20);
         Module1.CopyUserAddress(copy, first);
         Assert.Equal(("a@example.org", 1), (Text(copy, 0), Int(copy, 8)));
-        File.Delete(path);
-    }
+    });
 
     [Fact]
     public void OwlWindowLaysOutAndStopsItsTimers()
