@@ -46,12 +46,7 @@ internal partial class Module1
     internal static unsafe int GeigerDialogOnInitDialog(CGeigerDlg* dialog)
     {
         cmb((CDialog*)dialog);
-        var archive = Module1.ArchiveOpen("geiger.dat", true);
-        if (archive != null)
-        {
-            Module1.SerializeGeigerRecordArray((ev*)((nint)dialog + 208), archive);
-            Module1.ArchiveClose(archive);
-        }
+        SerializeFile("geiger.dat", true, (ev*)((nint)dialog + 208), &SerializeGeigerRecordArray);
         return 1;
     }
 
@@ -169,11 +164,17 @@ internal partial class Module1
 
     internal static unsafe void bxl(CGeigerDlg* dialog)
     {
-        var archive = Module1.ArchiveOpen("geiger.dat", false);
+        SerializeFile("geiger.dat", false, (ev*)((nint)dialog + 208), &SerializeGeigerRecordArray);
+    }
+
+    /// <summary>Loads or stores an array through CArchive; a file that can't be opened is skipped.</summary>
+    internal static unsafe void SerializeFile<T>(string path, bool load, T* array, delegate*<T*, CArchive*, void> serialize) where T : unmanaged
+    {
+        var archive = ArchiveOpen(path, load);
         if (archive != null)
         {
-            Module1.SerializeGeigerRecordArray((ev*)((nint)dialog + 208), archive);
-            Module1.ArchiveClose(archive);
+            serialize(array, archive);
+            ArchiveClose(archive);
         }
     }
 
@@ -246,17 +247,14 @@ internal partial class Module1
         else if (name == "CDlgSetting")
         {
             var addresses = (bc*)((nint)window + 212);
-            var archive = args.Length == 1 ? ArchiveOpen("address.dat", true) : null;
-            if (archive != null)
+            if (args.Length == 1)
             {
-                SerializeUserAddressArray(addresses, archive);
-                ArchiveClose(archive);
+                SerializeFile("address.dat", true, addresses, &SerializeUserAddressArray);
             }
             int result = DoModal(window);
-            if (result == 1 && (archive = ArchiveOpen("address.dat", false)) != null)
+            if (result == 1)
             {
-                SerializeUserAddressArray(addresses, archive);
-                ArchiveClose(archive);
+                SerializeFile("address.dat", false, addresses, &SerializeUserAddressArray);
             }
             Console.WriteLine($"DoModal {result}");
         }
