@@ -567,7 +567,7 @@ internal partial class Module1
         {
             file = new FileStream(path, load ? FileMode.Open : FileMode.Create, load ? FileAccess.Read : FileAccess.Write);
         }
-        catch (IOException)
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException)
         {
             return null;
         }

@@ -2,6 +2,7 @@
 // makes on them, and one printed line for each visible effect.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 internal sealed class Window
@@ -98,11 +99,11 @@ internal partial class Module1
         return 0;
     }
 
-    /// <summary>BFFM_SETSELECTIONW: the folder browser shows the folder (wParam 1: a path).</summary>
+    /// <summary>BFFM_SETSELECTIONW: the folder browser shows the folder (wParam 1: a path) if it exists.</summary>
     internal static unsafe int SendMessageW(int handle, uint message, uint wParam, void* lParam)
     {
         var browser = FromHandle(handle);
-        if (browser == null || message != 1127 || wParam == 0)
+        if (browser == null || message != 1127 || wParam == 0 || !Directory.Exists(new string((char*)lParam)))
         {
             return 0;
         }

@@ -13,6 +13,7 @@ public unsafe class WindowTests
         Assert.Equal($"folder {folder}\nbeep\nbeep\nresult 1 {folder}\n",
             Run($"text {missing}\nclick 1\nclick 1\ntext {folder}\nclick 1\n", () => Module1.Main(new[] { "CFolderDialog", folder })));
         Assert.Equal($"folder {folder}\nresult 2 \n", Run("click 2\n", () => Module1.Main(new[] { "CFolderDialog", folder })));
+        Assert.Equal($"result 1 {Environment.CurrentDirectory}\n", Run("click 1\n", () => Module1.Main(new[] { "CFolderDialog", missing })));
     }
 
     [Fact]
@@ -24,6 +25,9 @@ public unsafe class WindowTests
         Assert.StartsWith("redraw\nwrote geiger.dat (66 bytes)\n", output);
         byte[] stored = File.ReadAllBytes("geiger.dat");
         Assert.Equal((4, 5, 0, 7, 2), (stored[0], stored[10], stored[26], stored[42], stored[58]));
+        File.Delete("geiger.dat");
+        Directory.CreateDirectory("geiger.dat");
+        Assert.EndsWith("end 2\nkill timer 26\nkill timer 27\nDoModal 2\n", Run("timer 27\nclose\n", () => Module1.Main(new[] { "CGeigerDlg" })));
     });
 
     [Fact]
