@@ -1,18 +1,18 @@
 internal partial class Module1
 {
-    internal static unsafe void SerializeUserAddressArray(bc* array, CArchive* archive)
+    internal static unsafe void SerializeUserAddressArray(CArray<CUserAddress>* array, CArchive* archive)
     {
         // Bit 0 of the archive's mode word picks the direction. When it is clear, the current
         // element count is written; when it is set, the count is read back and the array is
         // resized to it first.
         if ((*(int*)((nint)archive + 24) & 1) == 0)
         {
-            Module1.coc(archive, (uint)(*(int*)((nint)array + 8)));
+            Module1.ArchiveWriteCount(archive, (uint)(*(int*)((nint)array + 8)));
         }
         else
         {
-            uint count = Module1.cob(archive);
-            Module1.bsb(array, (int)count, -1);
+            uint count = Module1.ArchiveReadCount(archive);
+            Module1.ArraySetSize(array, (int)count, -1);
         }
         // This runs for both directions and must come after the count step. When loading, the
         // element pass needs the resized buffer and its new count, or it would walk the old
@@ -20,12 +20,12 @@ internal partial class Module1
         Module1.SerializeUserAddressElements(archive, (CUserAddress*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
     }
     /// <summary>
-    /// This copies the first member through cmv, then the four ints at offsets 4..16 by value. It
+    /// This copies the first member through AssignCString, then the four ints at offsets 4..16 by value. It
     /// returns target so calls can be chained.
     /// </summary>
     internal static unsafe CUserAddress* CopyUserAddress(CUserAddress* target, CUserAddress* source)
     {
-        Module1.cmv((ATL.aw*)target, (ATL.aw*)source);
+        Module1.AssignCString((ATL.CStringT*)target, (ATL.CStringT*)source);
         *(int*)((nint)target + 4) = *(int*)((nint)source + 4);
         *(int*)((nint)target + 8) = *(int*)((nint)source + 8);
         *(int*)((nint)target + 12) = *(int*)((nint)source + 12);
@@ -70,15 +70,15 @@ internal partial class Module1
     }
     internal static unsafe CRuntimeClass* SmtpSettingGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void SmtpSettingDoDataExchange(DlgSmtpSetting* dialog, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1005, (ATL.aw*)((nint)dialog + 208));
-        Module1.DDX_Text(pDX, 1007, (ATL.aw*)((nint)dialog + 228));
+        Module1.DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dialog + 208));
+        Module1.DDX_Text(pDX, 1007, (ATL.CStringT*)((nint)dialog + 228));
         Module1.DDX_Radio(pDX, 1010, (int*)((nint)dialog + 212));
-        Module1.DDX_Text(pDX, 1012, (ATL.aw*)((nint)dialog + 220));
-        Module1.DDX_Text(pDX, 1013, (ATL.aw*)((nint)dialog + 224));
+        Module1.DDX_Text(pDX, 1012, (ATL.CStringT*)((nint)dialog + 220));
+        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((nint)dialog + 224));
         Module1.DDX_Control(pDX, 1012, (CWnd*)((nint)dialog + 232));
         Module1.DDX_Control(pDX, 1013, (CWnd*)((nint)dialog + 360));
     }
@@ -88,13 +88,13 @@ internal partial class Module1
     }
     internal static unsafe void SmtpSettingUpdateControls(DlgSmtpSetting* dialog)
     {
-        Module1.cly((CWnd*)dialog, 1);
+        Module1.WndUpdateData((CWnd*)dialog, 1);
         Module1.cnu((CWnd*)((nint)dialog + 232), 0);
         Module1.cnu((CWnd*)((nint)dialog + 360), 0);
     }
     internal static unsafe CRuntimeClass* TempSettingGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void TempSettingDoDataExchange(CDlgTempSetting* dialog, CDataExchange* pDX)
     {
@@ -174,7 +174,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void TempSettingUpdateControls(CDlgTempSetting* dialog)
     {
-        Module1.cly((CWnd*)dialog, 1);
+        Module1.WndUpdateData((CWnd*)dialog, 1);
         Module1.cnu((CWnd*)((nint)dialog + 304), *(int*)((nint)dialog + 288));
         Module1.cnu((CWnd*)((nint)dialog + 432), *(int*)((nint)dialog + 292));
         int secondGroupEnabled;
@@ -216,7 +216,7 @@ internal partial class Module1
         Module1.cnu((CWnd*)((nint)dialog + 1336), enableThirdValue);
         enableFourthValue = *(int*)((nint)dialog + 1596) == 0 ? 1 : 0;
         Module1.cnu((CWnd*)((nint)dialog + 1464), enableFourthValue);
-        Module1.cly((CWnd*)dialog, 0);
+        Module1.WndUpdateData((CWnd*)dialog, 0);
     }
     internal static unsafe void TempSettingOnControlChanged1(CDlgTempSetting* dialog)
     {
@@ -246,18 +246,18 @@ internal partial class Module1
     {
         // The base initialisation runs first so the controls exist before their enabled states are
         // set. Returning 1 leaves the default focus handling in place.
-        Module1.cmb((CDialog*)dialog);
+        Module1.DialogOnInitDialog((CDialog*)dialog);
         Module1.TempSettingUpdateControls(dialog);
         return 1;
     }
     internal static unsafe CRuntimeClass* TestMailGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void TestMailDoDataExchange(CDlgTestMail* dialog, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1005, (ATL.aw*)((nint)dialog + 212));
-        Module1.DDX_Text(pDX, 1006, (ATL.aw*)((nint)dialog + 216));
+        Module1.DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dialog + 212));
+        Module1.DDX_Text(pDX, 1006, (ATL.CStringT*)((nint)dialog + 216));
         Module1.DDX_Control(pDX, 1003, (CWnd*)((nint)dialog + 224));
     }
     internal static unsafe AFX_MSGMAP* TestMailGetMessageMap(CDlgTestMail* dialog)
@@ -269,15 +269,15 @@ internal partial class Module1
     }
     internal static unsafe void ForwardToListBox(CCheckListBox* listBox)
     {
-        Module1.cof((CListBox*)listBox);
+        Module1.DestructListBox((CListBox*)listBox);
     }
     internal static unsafe CRuntimeClass* TestMailSendGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void TestMailSendDoDataExchange(CDlgTestMailSend* dialog, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1006, (ATL.aw*)((nint)dialog + 208));
+        Module1.DDX_Text(pDX, 1006, (ATL.CStringT*)((nint)dialog + 208));
     }
     internal static unsafe AFX_MSGMAP* TestMailSendGetMessageMap(CDlgTestMailSend* dialog)
     {
@@ -285,18 +285,18 @@ internal partial class Module1
     }
     internal static unsafe CRuntimeClass* UserAddressDialogGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void UserAddressDialogDoDataExchange(CDlgUserAddress* dialog, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1005, (ATL.aw*)((nint)dialog + 208));
+        Module1.DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dialog + 208));
         Module1.DDX_Check(pDX, 1044, (int*)((nint)dialog + 212));
         Module1.DDX_Check(pDX, 1023, (int*)((nint)dialog + 216));
         Module1.DDX_Check(pDX, 1024, (int*)((nint)dialog + 220));
     }
     internal static unsafe CRuntimeClass* VolumeSettingGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void VolumeSettingDoDataExchange(CDlgVolumeSetting* dialog, CDataExchange* pDX)
     {
@@ -313,7 +313,7 @@ internal partial class Module1
     }
     internal static unsafe CRuntimeClass* FolderDialogGetRuntimeClass()
     {
-        return Module1.com();
+        return Module1.CommonDialogGetThisClass();
     }
     /// <summary>
     /// Returns 1 when a folder was picked and its path was converted, -1 when the conversion
@@ -324,7 +324,7 @@ internal partial class Module1
         int result = -1;
         _ITEMIDLIST* idList;
         CFolderDialog* browseInfo = (CFolderDialog*)((nint)dialog + 168);
-        *(int*)browseInfo = Module1.cok((CDialog*)dialog);
+        *(int*)browseInfo = Module1.DialogPreModal((CDialog*)dialog);
         idList = Module1.SHBrowseForFolderW((_browseinfoW*)browseInfo);
         if (idList != null)
         {
@@ -347,7 +347,7 @@ internal partial class Module1
             result = 2;
         }
         // This runs on every outcome, including a failed path conversion.
-        Module1.coj((CDialog*)dialog);
+        Module1.DialogPostModal((CDialog*)dialog);
         return result;
     }
     internal static unsafe void FolderDialogOnInitialized(CFolderDialog* dialog)
@@ -371,11 +371,11 @@ internal partial class Module1
     }
     internal static unsafe CRuntimeClass* GeigerDialogGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void GeigerRecordArrayDestroy(CGeigerRecordArray* array)
     {
-        Module1.bxw((ev*)array);
+        Module1.DestructArray((CArray<CGeigerRecord>*)array);
     }
     internal static unsafe void GeigerDialogDoDataExchange(CGeigerDlg* dialog, CDataExchange* pDX)
     {
@@ -392,16 +392,16 @@ internal partial class Module1
     {
         *(int*)((nint)lpMMI + 24) = 320;
         *(int*)((nint)lpMMI + 28) = 240;
-        Module1.clx((CWnd*)dialog);
+        Module1.WndDefault((CWnd*)dialog);
     }
     internal static unsafe void GeigerDialogOnEndSession(CGeigerDlg* dialog, int bEnding)
     {
-        Module1.clp((CDialog*)dialog, bEnding);
+        Module1.DialogOnEndSession((CDialog*)dialog, bEnding);
         Module1.bxl(dialog);
     }
     internal static unsafe void GeigerDialogOnDestroy(CGeigerDlg* dialog)
     {
-        Module1.clo((CDialogEx*)dialog);
+        Module1.DialogExOnDestroy((CDialogEx*)dialog);
         // Both timers 26 and 27 are killed here, so no tick can reach GeigerDialogOnTimer after
         // the window is gone.
         Module1.KillTimer(*(int*)((nint)dialog + 32), 26);
@@ -418,22 +418,22 @@ internal partial class Module1
         {
             Module1.bxl(dialog);
         }
-        Module1.clx((CWnd*)dialog);
+        Module1.WndDefault((CWnd*)dialog);
     }
     /// <summary>
     /// Same count-then-elements order as SerializeUserAddressArray. The count must come first in
     /// the stream so a later load can size the array before reading the elements.
     /// </summary>
-    internal static unsafe void SerializeGeigerRecordArray(ev* array, CArchive* archive)
+    internal static unsafe void SerializeGeigerRecordArray(CArray<CGeigerRecord>* array, CArchive* archive)
     {
         if ((*(int*)((nint)archive + 24) & 1) == 0)
         {
-            Module1.coc(archive, (uint)(*(int*)((nint)array + 8)));
+            Module1.ArchiveWriteCount(archive, (uint)(*(int*)((nint)array + 8)));
         }
         else
         {
-            uint count = Module1.cob(archive);
-            Module1.bxz(array, (int)count, -1);
+            uint count = Module1.ArchiveReadCount(archive);
+            Module1.ArraySetSize(array, (int)count, -1);
         }
         Module1.SerializeGeigerRecordElements(archive, (CGeigerRecord*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
     }
@@ -468,21 +468,21 @@ internal partial class Module1
     {
         return Module1.byo();
     }
-    internal static unsafe void ListRemoveAll(bb* list)
+    internal static unsafe void ListRemoveAll(CList* list)
     {
-        bb.CNode* node = (bb.CNode*)*(int*)((nint)list + 4);
+        CList.CNode* node = (CList.CNode*)*(int*)((nint)list + 4);
         if (node != null)
         {
             do
             {
-                node = (bb.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             } while (node != null);
         }
         *(int*)((nint)list + 12) = 0;
         *(int*)((nint)list + 16) = 0;
         *(int*)((nint)list + 8) = 0;
         *(int*)((nint)list + 4) = 0;
-        Module1.cpf(*(int*)((nint)list + 20));
+        Module1.PlexFreeDataChain(*(int*)((nint)list + 20));
         *(int*)((nint)list + 20) = 0;
     }
     internal static unsafe uint AppGetTimeout(CWinApp* app)
@@ -538,9 +538,9 @@ internal partial class Module1
     }
     internal static unsafe void AboutDoDataExchange(CAboutDlg* dialog, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1074, (ATL.aw*)((nint)dialog + 208));
-        Module1.DDX_Text(pDX, 1030, (ATL.aw*)((nint)dialog + 212));
-        Module1.DDX_Text(pDX, 1031, (ATL.aw*)((nint)dialog + 216));
+        Module1.DDX_Text(pDX, 1074, (ATL.CStringT*)((nint)dialog + 208));
+        Module1.DDX_Text(pDX, 1030, (ATL.CStringT*)((nint)dialog + 212));
+        Module1.DDX_Text(pDX, 1031, (ATL.CStringT*)((nint)dialog + 216));
     }
     internal static unsafe AFX_MSGMAP* AboutGetMessageMap(CAboutDlg* dialog)
     {
@@ -574,10 +574,10 @@ internal partial class Module1
     }
     internal static unsafe void VolumeDialogOnSize(CGetVolumeDlg* dialog, uint nType, int cx, int cy)
     {
-        Module1.clx((CWnd*)dialog);
+        Module1.WndDefault((CWnd*)dialog);
         // The layout is skipped until control 1029 exists, because a resize can arrive before the
         // child controls are created.
-        if (Module1.cmq((CWnd*)dialog, 1029) != null)
+        if (Module1.WndGetDlgItem((CWnd*)dialog, 1029) != null)
         {
             int checkWidth;
             // Example with cx = 800 and cy = 600: columnWidth = 768 / 3 = 256, innerWidth = 784,
@@ -590,23 +590,23 @@ internal partial class Module1
             int innerWidth = cx - 16;
             checkWidth = (innerWidth - 48) / 6;
             listHeight = cy - 164;
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1022), 8, 8, columnWidth * 2 + 8, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1022), 8, 8, columnWidth * 2 + 8, 32, 1);
             thirdColumnX = (columnWidth + 8) * 2 + 8;
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1030), thirdColumnX, 8, columnWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1072), 8, 48, innerWidth, 60, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1030), thirdColumnX, 8, columnWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1072), 8, 48, innerWidth, 60, 1);
             // The six checks sit in one row inside the group box at y = 48. Each check starts
             // (checkWidth + 8) after the previous one, beginning at x = 16.
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1023), 16, 67, checkWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1032), checkWidth + 24, 67, checkWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1033), (checkWidth + 8) * 2 + 16, 67, checkWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1034), (checkWidth + 8) * 3 + 16, 67, checkWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1035), (checkWidth + 8) * 4 + 16, 67, checkWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1037), (checkWidth + 8) * 5 + 16, 67, checkWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1003), 8, 116, cx - 16, listHeight, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1023), 16, 67, checkWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1032), checkWidth + 24, 67, checkWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1033), (checkWidth + 8) * 2 + 16, 67, checkWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1034), (checkWidth + 8) * 3 + 16, 67, checkWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1035), (checkWidth + 8) * 4 + 16, 67, checkWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1037), (checkWidth + 8) * 5 + 16, 67, checkWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1003), 8, 116, cx - 16, listHeight, 1);
             bottomY = listHeight + 124;
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1029), 8, bottomY, columnWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1031), columnWidth + 8 + 8, bottomY, columnWidth, 32, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1), thirdColumnX, bottomY, columnWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1029), 8, bottomY, columnWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1031), columnWidth + 8 + 8, bottomY, columnWidth, 32, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1), thirdColumnX, bottomY, columnWidth, 32, 1);
             // The last argument 1 requests an erase of the background, so leftovers from the old
             // layout are cleared. The timer paths pass 0 instead.
             Module1.InvalidateRect(*(int*)((nint)dialog + 32), null, 1);
@@ -618,38 +618,38 @@ internal partial class Module1
         *(int*)((nint)lpMMI + 28) = 480;
         *(int*)((nint)lpMMI + 32) = 2560;
         *(int*)((nint)lpMMI + 36) = 1920;
-        Module1.clx((CWnd*)dialog);
+        Module1.WndDefault((CWnd*)dialog);
     }
     internal static unsafe void VolumeDialogOnEndSession(CGetVolumeDlg* dialog, int bEnding)
     {
-        Module1.clp((CDialog*)dialog, bEnding);
+        Module1.DialogOnEndSession((CDialog*)dialog, bEnding);
         Module1.ccg(dialog);
     }
     internal static unsafe void VolumeDialogOnClose(CGetVolumeDlg* dialog)
     {
         *(int*)((nint)dialog + 280) = 0;
-        Module1.cnw((CDialog*)dialog);
+        Module1.DialogOnCancel((CDialog*)dialog);
     }
     internal static unsafe void VolumeDialogOnStop(CGetVolumeDlg* dialog)
     {
         *(int*)((nint)dialog + 280) = 0;
-        Module1.clx((CWnd*)dialog);
+        Module1.WndDefault((CWnd*)dialog);
     }
     internal static unsafe void VolumeDialogUpdateData(CGetVolumeDlg* dialog)
     {
-        Module1.cly((CWnd*)dialog, 1);
+        Module1.WndUpdateData((CWnd*)dialog, 1);
     }
     internal static unsafe void WindowDefault(CWnd* window)
     {
-        Module1.clx(window);
+        Module1.WndDefault(window);
     }
     internal static unsafe CRuntimeClass* OwlDialogGetRuntimeClass()
     {
-        return Module1.cmn();
+        return Module1.DialogExGetThisClass();
     }
     internal static unsafe void OwlRecordArrayDestroy(COwlRecordArray* array)
     {
-        Module1.cel((fw*)array);
+        Module1.DestructArray((CArray<COwlRecord>*)array);
     }
     internal static unsafe void OwlDialogDoDataExchange(COwlDlg* dialog, CDataExchange* pDX)
     {
@@ -664,8 +664,8 @@ internal partial class Module1
     }
     internal static unsafe void OwlDialogOnSize(COwlDlg* dialog, uint nType, int cx, int cy)
     {
-        Module1.clx((CWnd*)dialog);
-        if (Module1.cmq((CWnd*)dialog, 1022) != null)
+        Module1.WndDefault((CWnd*)dialog);
+        if (Module1.WndGetDlgItem((CWnd*)dialog, 1022) != null)
         {
             int halfWidth;
             // Example with cx = 800 and cy = 600: columnWidth = 728 / 3 = 242, innerWidth = 736,
@@ -673,11 +673,11 @@ internal partial class Module1
             int columnWidth = (cx - 72) / 3;
             int innerWidth = cx - 64;
             int listHeight = cy - 82;
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1022), 12, 12, columnWidth * 2, 28, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1009), columnWidth * 2 + 60, 12, columnWidth, 28, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1022), 12, 12, columnWidth * 2, 28, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1009), columnWidth * 2 + 60, 12, columnWidth, 28, 1);
             halfWidth = innerWidth / 2;
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1062), 52, 52, halfWidth, listHeight, 1);
-            Module1.clw(Module1.cmq((CWnd*)dialog, 1046), halfWidth + 52, 52, halfWidth, listHeight, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1062), 52, 52, halfWidth, listHeight, 1);
+            Module1.WndMoveWindow(Module1.WndGetDlgItem((CWnd*)dialog, 1046), halfWidth + 52, 52, halfWidth, listHeight, 1);
             Module1.InvalidateRect(*(int*)((nint)dialog + 32), null, 1);
         }
     }
@@ -685,16 +685,16 @@ internal partial class Module1
     {
         *(int*)((nint)lpMMI + 24) = 320;
         *(int*)((nint)lpMMI + 28) = 240;
-        Module1.clx((CWnd*)dialog);
+        Module1.WndDefault((CWnd*)dialog);
     }
     internal static unsafe void OwlDialogOnEndSession(COwlDlg* dialog, int bEnding)
     {
-        Module1.clp((CDialog*)dialog, bEnding);
+        Module1.DialogOnEndSession((CDialog*)dialog, bEnding);
         Module1.cdz(dialog);
     }
     internal static unsafe void OwlDialogOnDestroy(COwlDlg* dialog)
     {
-        Module1.clo((CDialogEx*)dialog);
+        Module1.DialogExOnDestroy((CDialogEx*)dialog);
         // Timers 38 and 39 belong to this dialog; both are killed here before the final call.
         Module1.KillTimer(*(int*)((nint)dialog + 32), 38);
         Module1.KillTimer(*(int*)((nint)dialog + 32), 39);

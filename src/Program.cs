@@ -12,14 +12,15 @@ internal partial class Module1
 
     internal static unsafe CGetVolumeDlg* NewGetVolumeDlg()
     {
-        var dialog = Construct<CGetVolumeDlg>(&cmn, &VolumeDialogDoDataExchange, &VolumeDialogGetMessageMap);
+        var dialog = Construct<CGetVolumeDlg>(&DialogExGetThisClass, &VolumeDialogDoDataExchange, &VolumeDialogGetMessageMap);
         *(int*)((nint)dialog + 220) = LoadIcon(128);
         // Monitoring runs from the start; Stop, close and shutdown clear the flag.
         *(int*)((nint)dialog + 280) = 1;
         return dialog;
     }
 
-    internal static unsafe CAboutDlg* NewAboutDlg() => Construct<CAboutDlg>(&cmn, &AboutDoDataExchange, &AboutGetMessageMap);
+    internal static unsafe CAboutDlg* NewAboutDlg() =>
+        Construct<CAboutDlg>(&DialogExGetThisClass, &AboutDoDataExchange, &AboutGetMessageMap);
 
     internal static unsafe DlgSmtpSetting* NewSmtpSetting() =>
         Construct<DlgSmtpSetting>(&SmtpSettingGetRuntimeClass, &SmtpSettingDoDataExchange, &SmtpSettingGetMessageMap);
@@ -45,8 +46,8 @@ internal partial class Module1
     /// <summary>The records go on from where the last run stored them.</summary>
     internal static unsafe int GeigerDialogOnInitDialog(CGeigerDlg* dialog)
     {
-        cmb((CDialog*)dialog);
-        SerializeFile("geiger.dat", true, (ev*)((nint)dialog + 208), &SerializeGeigerRecordArray);
+        DialogOnInitDialog((CDialog*)dialog);
+        SerializeFile("geiger.dat", true, (CArray<CGeigerRecord>*)((nint)dialog + 208), &SerializeGeigerRecordArray);
         return 1;
     }
 
@@ -127,12 +128,12 @@ internal partial class Module1
             var element = (CUserAddress*)((nint)elements + index * 20);
             if ((*(int*)((nint)archive + 24) & 1) == 0)
             {
-                ArchiveWriteString(archive, (ATL.aw*)element);
+                ArchiveWriteString(archive, (ATL.CStringT*)element);
                 ArchiveWrite(archive, (void*)((nint)element + 4), 16);
             }
             else
             {
-                ArchiveReadString(archive, (ATL.aw*)element);
+                ArchiveReadString(archive, (ATL.CStringT*)element);
                 ArchiveRead(archive, (void*)((nint)element + 4), 16);
             }
         }
@@ -154,9 +155,9 @@ internal partial class Module1
     /// <summary>A tick: the counter's reading since the last tick becomes a new record.</summary>
     internal static unsafe void bxq(CGeigerDlg* dialog)
     {
-        var records = (ev*)((nint)dialog + 208);
+        var records = (CArray<CGeigerRecord>*)((nint)dialog + 208);
         int count = *(int*)((nint)records + 8);
-        Module1.bxz(records, count + 1, -1);
+        Module1.ArraySetSize(records, count + 1, -1);
         var record = (CGeigerRecord*)(*(int*)((nint)records + 4) + count * 16);
         *(long*)record = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         *(int*)((nint)record + 8) = Module1.GeigerCounterRead();
@@ -164,7 +165,7 @@ internal partial class Module1
 
     internal static unsafe void bxl(CGeigerDlg* dialog)
     {
-        SerializeFile("geiger.dat", false, (ev*)((nint)dialog + 208), &SerializeGeigerRecordArray);
+        SerializeFile("geiger.dat", false, (CArray<CGeigerRecord>*)((nint)dialog + 208), &SerializeGeigerRecordArray);
     }
 
     /// <summary>Loads or stores an array through CArchive; a file that can't be opened is skipped.</summary>
@@ -194,7 +195,7 @@ internal partial class Module1
     {
         for (int offset = 4; offset < 60; offset += 4)
         {
-            Module1.cne((ATL.aw*)((nint)mail + offset));
+            Module1.DestructCString((ATL.CStringT*)((nint)mail + offset));
         }
     }
 
@@ -246,7 +247,7 @@ internal partial class Module1
         }
         else if (name == "CDlgSetting")
         {
-            var addresses = (bc*)((nint)window + 212);
+            var addresses = (CArray<CUserAddress>*)((nint)window + 212);
             if (args.Length == 1)
             {
                 SerializeFile("address.dat", true, addresses, &SerializeUserAddressArray);

@@ -19,6 +19,7 @@ using System.Runtime.InteropServices;
 /// <summary>The tick's time (CTime) at 0 and the pulses counted since the previous tick at 8.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct CGeigerRecord { }
 [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct CGeigerRecordArray { }
+internal struct COwlRecord { }
 [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct COwlRecordArray { }
 
 namespace CameraMonitor

@@ -131,7 +131,7 @@ internal partial class Module1
     internal static unsafe void GdipFree(void* block) => delete(block);
 
     /// <summary>_com_util::ConvertStringToBSTR: the narrow text in the ANSI code page.</summary>
-    internal static unsafe int clr(sbyte* text)
+    internal static unsafe int ConvertStringToBSTR(sbyte* text)
     {
         if (text == null)
         {
@@ -144,10 +144,10 @@ internal partial class Module1
     }
 
     /// <summary>delete[] of the narrow copy.</summary>
-    internal static void cmp(uint text) => delete((int)text, 0);
+    internal static void DeleteArray(uint text) => delete((int)text, 0);
 
     /// <summary>_bstr_t::Data_t's constructor that joins two _bstr_t's, with a reference count of 1.</summary>
-    internal static unsafe _bstr_t.Data_t* bmi(_bstr_t.Data_t* data, _bstr_t* left, _bstr_t* right)
+    internal static unsafe _bstr_t.Data_t* ConstructBstrData(_bstr_t.Data_t* data, _bstr_t* left, _bstr_t* right)
     {
         fixed (char* joined = BstrText(left) + BstrText(right))
         {
@@ -170,7 +170,7 @@ internal partial class Module1
     }
 
     /// <summary>_bstr_t::Data_t::Release: at a count of zero the strings and the block are freed.</summary>
-    internal static unsafe void bml(uint data)
+    internal static unsafe void ReleaseBstrData(uint data)
     {
         if (--((int*)data)[2] == 0)
         {
@@ -195,8 +195,7 @@ internal partial class Module1
 
     static readonly Dictionary<int, object> CriticalSections = new();
 
-    /// <summary>InitializeCriticalSectionEx.</summary>
-    internal static unsafe int clu(_RTL_CRITICAL_SECTION* section, uint spinCount, uint flags)
+    internal static unsafe int InitializeCriticalSectionEx(_RTL_CRITICAL_SECTION* section, uint spinCount, uint flags)
     {
         lock (CriticalSections)
         {

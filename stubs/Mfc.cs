@@ -56,7 +56,7 @@ internal partial class Module1
 
     /// <summary>CDialog's own map: IDOK and IDCANCEL.</summary>
     internal static unsafe AFX_MSGMAP* DialogMap() =>
-        MessageMap("CDialog", null, Command<CDialog>(1, &DialogOnOK), Command<CDialog>(2, &cnw));
+        MessageMap("CDialog", null, Command<CDialog>(1, &DialogOnOK), Command<CDialog>(2, &DialogOnCancel));
 
     static unsafe AFX_MSGMAP_ENTRY Entry(uint message, void* handler) => new() { nMessage = message, pfn = handler };
 
@@ -136,7 +136,7 @@ internal partial class Module1
     }
 
     /// <summary>CWnd::Default: the dialog procedure's default, which turns WM_CLOSE into IDCANCEL.</summary>
-    internal static unsafe void clx(CWnd* window)
+    internal static unsafe void WndDefault(CWnd* window)
     {
         if (currentMessage == 16)
         {
@@ -151,14 +151,14 @@ internal partial class Module1
         window.Object = (int)dialog;
         ((int*)dialog)[8] = window.Handle;
         var onInitDialog = Table(dialog)->OnInitDialog;
-        return onInitDialog != null ? onInitDialog(dialog) : cmb((CDialog*)dialog);
+        return onInitDialog != null ? onInitDialog(dialog) : DialogOnInitDialog((CDialog*)dialog);
     }
 
     internal static unsafe int DoModal(void* dialog)
     {
-        OpenDialog(dialog, cok((CDialog*)dialog));
+        OpenDialog(dialog, DialogPreModal((CDialog*)dialog));
         int result = RunDialog(dialog);
-        coj((CDialog*)dialog);
+        DialogPostModal((CDialog*)dialog);
         return result;
     }
 
@@ -256,24 +256,24 @@ internal partial class Module1
 
     internal static unsafe void DialogOnOK(CDialog* dialog)
     {
-        if (cly((CWnd*)dialog, 1) != 0)
+        if (WndUpdateData((CWnd*)dialog, 1) != 0)
         {
             EndDialog(FromObject(dialog), 1);
         }
     }
 
     /// <summary>CDialog::OnCancel.</summary>
-    internal static unsafe void cnw(CDialog* dialog) => EndDialog(FromObject(dialog), 2);
+    internal static unsafe void DialogOnCancel(CDialog* dialog) => EndDialog(FromObject(dialog), 2);
 
     /// <summary>CDialog::OnInitDialog.</summary>
-    internal static unsafe int cmb(CDialog* dialog)
+    internal static unsafe int DialogOnInitDialog(CDialog* dialog)
     {
-        cly((CWnd*)dialog, 0);
+        WndUpdateData((CWnd*)dialog, 0);
         return 1;
     }
 
     /// <summary>CDialog::PreModal: the owner window, disabled while the dialog runs.</summary>
-    internal static unsafe int cok(CDialog* dialog)
+    internal static unsafe int DialogPreModal(CDialog* dialog)
     {
         var owner = FromHandle(activeWindow);
         if (owner != null)
@@ -284,7 +284,7 @@ internal partial class Module1
     }
 
     /// <summary>CDialog::PostModal: the owner is enabled again.</summary>
-    internal static unsafe void coj(CDialog* dialog)
+    internal static unsafe void DialogPostModal(CDialog* dialog)
     {
         var owner = FromHandle(activeWindow);
         if (owner != null)
@@ -294,23 +294,23 @@ internal partial class Module1
     }
 
     /// <summary>CDialog::Create: a modeless dialog.</summary>
-    internal static unsafe int bmd(CDialog* dialog, ushort template, CWnd* parent)
+    internal static unsafe int DialogCreate(CDialog* dialog, ushort template, CWnd* parent)
     {
         OpenDialog(dialog, parent == null ? 0 : ((int*)parent)[8]);
         return 1;
     }
 
     /// <summary>CWnd::OnEndSession.</summary>
-    internal static unsafe void clp(CDialog* dialog, int ending) => clx((CWnd*)dialog);
+    internal static unsafe void DialogOnEndSession(CDialog* dialog, int ending) => WndDefault((CWnd*)dialog);
 
     /// <summary>CDialogEx::OnDestroy.</summary>
-    internal static unsafe void clo(CDialogEx* dialog) => clx((CWnd*)dialog);
+    internal static unsafe void DialogExOnDestroy(CDialogEx* dialog) => WndDefault((CWnd*)dialog);
 
     /// <summary>CWnd::EnableWindow.</summary>
     internal static unsafe int cnu(CWnd* window, int enable) => EnableWindow(((int*)window)[8], enable);
 
     /// <summary>CWnd::GetDlgItem: a temporary CWnd for the child, or null while the dialog has no window.</summary>
-    internal static unsafe CWnd* cmq(CWnd* window, int id)
+    internal static unsafe CWnd* WndGetDlgItem(CWnd* window, int id)
     {
         var dialog = FromObject(window);
         if (dialog == null)
@@ -327,7 +327,7 @@ internal partial class Module1
     }
 
     /// <summary>CWnd::MoveWindow.</summary>
-    internal static unsafe void clw(CWnd* window, int x, int y, int width, int height, int repaint)
+    internal static unsafe void WndMoveWindow(CWnd* window, int x, int y, int width, int height, int repaint)
     {
         var moved = FromObject(window);
         (moved.X, moved.Y, moved.Width, moved.Height) = (x, y, width, height);
@@ -335,7 +335,7 @@ internal partial class Module1
     }
 
     /// <summary>~CListBox: its window is destroyed.</summary>
-    internal static unsafe void cof(CListBox* listBox)
+    internal static unsafe void DestructListBox(CListBox* listBox)
     {
         var window = FromObject(listBox);
         if (window != null)
@@ -362,12 +362,12 @@ internal partial class Module1
         return (CRuntimeClass*)runtimeClass;
     }
 
-    internal static unsafe CRuntimeClass* cmn() => RuntimeClass("CDialogEx", 208);
+    internal static unsafe CRuntimeClass* DialogExGetThisClass() => RuntimeClass("CDialogEx", 208);
 
-    internal static unsafe CRuntimeClass* com() => RuntimeClass("CCommonDialog", 208);
+    internal static unsafe CRuntimeClass* CommonDialogGetThisClass() => RuntimeClass("CCommonDialog", 208);
 
     /// <summary>CWnd::UpdateData through the object's DoDataExchange; 0 when an exchange or a check failed.</summary>
-    internal static unsafe int cly(CWnd* window, int save)
+    internal static unsafe int WndUpdateData(CWnd* window, int save)
     {
         var exchange = new CDataExchange { m_bSaveAndValidate = save, m_pDlgWnd = (int)window };
         try
@@ -407,7 +407,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DDX_Text(CDataExchange* exchange, int id, ATL.aw* value)
+    internal static unsafe void DDX_Text(CDataExchange* exchange, int id, ATL.CStringT* value)
     {
         if (exchange->m_bSaveAndValidate != 0)
         {
@@ -529,11 +529,11 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe string CStringText(ATL.aw* text) => *(int*)text == 0 ? "" : new string((char*)*(int*)text);
+    internal static unsafe string CStringText(ATL.CStringT* text) => *(int*)text == 0 ? "" : new string((char*)*(int*)text);
 
-    internal static unsafe void SetCString(ATL.aw* target, string text)
+    internal static unsafe void SetCString(ATL.CStringT* target, string text)
     {
-        cne(target);
+        DestructCString(target);
         if (text.Length > 0)
         {
             var chars = (char*)@new((uint)(2 * text.Length + 2));
@@ -543,7 +543,7 @@ internal partial class Module1
     }
 
     /// <summary>CString::operator=.</summary>
-    internal static unsafe ATL.aw* cmv(ATL.aw* target, ATL.aw* source)
+    internal static unsafe ATL.CStringT* AssignCString(ATL.CStringT* target, ATL.CStringT* source)
     {
         if (target != source)
         {
@@ -553,7 +553,7 @@ internal partial class Module1
     }
 
     /// <summary>~CString.</summary>
-    internal static unsafe void cne(ATL.aw* text)
+    internal static unsafe void DestructCString(ATL.CStringT* text)
     {
         delete((void*)*(int*)text);
         *(int*)text = 0;
@@ -597,7 +597,7 @@ internal partial class Module1
         ArchiveFiles[*(int*)archive].ReadExactly(new Span<byte>(data, (int)size));
 
     /// <summary>CArchive::WriteCount: a WORD, or 0xFFFF and a DWORD.</summary>
-    internal static unsafe void coc(CArchive* archive, uint count)
+    internal static unsafe void ArchiveWriteCount(CArchive* archive, uint count)
     {
         ushort word = (ushort)Math.Min(count, 65535);
         ArchiveWrite(archive, &word, 2);
@@ -608,7 +608,7 @@ internal partial class Module1
     }
 
     /// <summary>CArchive::ReadCount.</summary>
-    internal static unsafe uint cob(CArchive* archive)
+    internal static unsafe uint ArchiveReadCount(CArchive* archive)
     {
         ushort word;
         ArchiveRead(archive, &word, 2);
@@ -621,7 +621,7 @@ internal partial class Module1
     }
 
     /// <summary>A CString as MFC stores it: 0xFF 0xFFFE for UTF-16, then the length (a byte, or 0xFF and a WORD), then the characters.</summary>
-    internal static unsafe void ArchiveWriteString(CArchive* archive, ATL.aw* text)
+    internal static unsafe void ArchiveWriteString(CArchive* archive, ATL.CStringT* text)
     {
         string chars = CStringText(text);
         byte* header = stackalloc byte[] { 255, 254, 255, (byte)Math.Min(chars.Length, 255), (byte)chars.Length, (byte)(chars.Length >> 8) };
@@ -645,7 +645,7 @@ internal partial class Module1
         return word == 65534 ? -1 : word;
     }
 
-    internal static unsafe void ArchiveReadString(CArchive* archive, ATL.aw* text)
+    internal static unsafe void ArchiveReadString(CArchive* archive, ATL.CStringT* text)
     {
         int length = ArchiveReadLength(archive);
         bool wide = length == -1;
@@ -662,7 +662,7 @@ internal partial class Module1
     }
 
     /// <summary>CArray::SetSize (data 4, size 8, max 12, grow-by 16): growing copies through copy, dropped elements go through destroy.</summary>
-    static unsafe void ArraySetSize(int* array, int newSize, int growBy, int elementSize,
+    static unsafe void ResizeArray(int* array, int newSize, int growBy, int elementSize,
         delegate*<void*, uint, void*, uint, int> copy, delegate*<CUserAddress*, void> destroy)
     {
         if (growBy >= 0)
@@ -693,14 +693,14 @@ internal partial class Module1
         array[2] = newSize;
     }
 
-    internal static unsafe void bsb(bc* array, int newSize, int growBy) =>
-        ArraySetSize((int*)array, newSize, growBy, 20, &MemcpySafe, &CameraMonitor.Module1.DestroyUserAddress);
+    internal static unsafe void ArraySetSize(CArray<CUserAddress>* array, int newSize, int growBy) =>
+        ResizeArray((int*)array, newSize, growBy, 20, &MemcpySafe, &CameraMonitor.Module1.DestroyUserAddress);
 
-    internal static unsafe void bxz(ev* array, int newSize, int growBy) =>
-        ArraySetSize((int*)array, newSize, growBy, 16, &GeigerMemcpySafe, null);
+    internal static unsafe void ArraySetSize(CArray<CGeigerRecord>* array, int newSize, int growBy) =>
+        ResizeArray((int*)array, newSize, growBy, 16, &GeigerMemcpySafe, null);
 
     /// <summary>CArray&lt;CUserAddress&gt;::RemoveAt.</summary>
-    internal static unsafe void brw(bc* array, int index, int count)
+    internal static unsafe void ArrayRemoveAt(CArray<CUserAddress>* array, int index, int count)
     {
         int* fields = (int*)array;
         byte* data = (byte*)fields[1];
@@ -718,12 +718,12 @@ internal partial class Module1
         array[1] = array[2] = array[3] = 0;
     }
 
-    internal static unsafe void bxw(ev* array) => ArrayFree((int*)array);
+    internal static unsafe void DestructArray(CArray<CGeigerRecord>* array) => ArrayFree((int*)array);
 
-    internal static unsafe void cel(fw* array) => ArrayFree((int*)array);
+    internal static unsafe void DestructArray(CArray<COwlRecord>* array) => ArrayFree((int*)array);
 
     /// <summary>CPlex::FreeDataChain: each block holds the next one's address at 0.</summary>
-    internal static unsafe void cpf(int blocks)
+    internal static unsafe void PlexFreeDataChain(int blocks)
     {
         while (blocks != 0)
         {

@@ -39,18 +39,17 @@ internal unsafe struct CLASS_TABLE
 }
 internal struct _GUID { public uint Data1; public ushort Data2, Data3; public ulong Data4; }
 /// <summary>CList (head 4, tail 8, count 12, free 16, blocks 20).</summary>
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct bb { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CNode { } }
-/// <summary>CArray&lt;CUserAddress&gt;, CArray&lt;CGeigerRecord&gt;, CArray&lt;COwlRecord&gt;: data 4, size 8, max 12, grow-by 16.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct bc { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct ev { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct fw { }
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+internal struct CList { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CNode { } }
+/// <summary>CArray: data 4, size 8, max 12, grow-by 16.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct CArray<T> where T : unmanaged { }
 internal struct c { internal struct __clr_placement_new_t { } }
 internal struct d { internal struct __clr_placement_new_t { } }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _bstr_t { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct Data_t { } }
 namespace ATL
 {
     /// <summary>CString: the address of its characters, or 0 when empty.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct aw { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CStringT { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct cd { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CTime { }
     [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct CImage { [StructLayout(LayoutKind.Sequential, Size = 36)] internal struct CInitGDIPlus { } }

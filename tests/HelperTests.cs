@@ -9,8 +9,8 @@ public unsafe class HelperTests
     public void DeletingAMailDestroysItsStringsAndFreesIt()
     {
         var mail = Module1.NewMail();
-        Module1.SetCString((ATL.aw*)((byte*)mail + 4), "smtp.example.org");
-        Module1.SetCString((ATL.aw*)((byte*)mail + 56), "body");
+        Module1.SetCString((ATL.CStringT*)((byte*)mail + 4), "smtp.example.org");
+        Module1.SetCString((ATL.CStringT*)((byte*)mail + 56), "body");
         int server = Int(mail, 4), body = Int(mail, 56);
         Assert.True(Module1.Table(mail)->Delete(mail, 1) == mail);
         Assert.False(Module1.LiveBlocks.ContainsKey(server) || Module1.LiveBlocks.ContainsKey(body) || Module1.LiveBlocks.ContainsKey((int)mail));
@@ -88,7 +88,7 @@ public unsafe class HelperTests
         block[0] = (int)second;
         block[1] = (int)(block + 4);
         (list[1], list[2], list[3], list[5]) = ((int)(block + 1), (int)(block + 4), 2, (int)block);
-        Module1.ListRemoveAll((bb*)list);
+        Module1.ListRemoveAll((CList*)list);
         Assert.Equal((0, 0, 0, 0, 0), (list[1], list[2], list[3], list[4], list[5]));
         Assert.False(Module1.LiveBlocks.ContainsKey((int)block) || Module1.LiveBlocks.ContainsKey((int)second));
     }
@@ -100,7 +100,7 @@ public unsafe class HelperTests
         Run("", () =>
         {
             Module1.OpenDialog(dialog, 0);
-            var button = Module1.cmq((CWnd*)dialog, 1022);
+            var button = Module1.WndGetDlgItem((CWnd*)dialog, 1022);
             CameraMonitor.Module1.DisableWnd(button);
             Assert.False(Module1.FromObject(button).Enabled);
             CameraMonitor.Module1.EnableWnd(button);

@@ -34,5 +34,5 @@ internal static class Session
 
     internal static unsafe int Int(void* instance, int offset) => *(int*)((byte*)instance + offset);
 
-    internal static unsafe string Text(void* instance, int offset) => Module1.CStringText((ATL.aw*)((byte*)instance + offset));
+    internal static unsafe string Text(void* instance, int offset) => Module1.CStringText((ATL.CStringT*)((byte*)instance + offset));
 }

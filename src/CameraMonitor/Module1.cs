@@ -55,7 +55,7 @@ namespace CameraMonitor
         }
         internal static unsafe CRuntimeClass* GetCameraDlgRuntimeClass()
         {
-            return cmn();
+            return DialogExGetThisClass();
         }
         internal static unsafe void CameraDlgDoDataExchange(CCameraDlg* dialog, CDataExchange* pDX)
         {
@@ -74,12 +74,12 @@ namespace CameraMonitor
         internal static unsafe void CameraDlgOnEndSession(CCameraDlg* dialog, int bEnding)
         {
             // Base handling runs first, then the same cleanup that OnDestroy runs.
-            clp((CDialog*)dialog, bEnding);
+            DialogOnEndSession((CDialog*)dialog, bEnding);
             bls(dialog);
         }
         internal static unsafe void CameraDlgOnDestroy(CCameraDlg* dialog)
         {
-            clo((CDialogEx*)dialog);
+            DialogExOnDestroy((CDialogEx*)dialog);
             bls(dialog);
             // The int at index 67 (byte 268) is the handle passed to both EWC_Close and
             // EWC_PropertyPage. It is closed before the buffers below are freed.
@@ -106,11 +106,11 @@ namespace CameraMonitor
         {
             ((int*)lpMMI)[6] = 320;
             ((int*)lpMMI)[7] = 240;
-            clx((CWnd*)dialog);
+            WndDefault((CWnd*)dialog);
         }
         internal static unsafe int CreateDialog(CDialog* dialog, uint nIDTemplate, CWnd* pParentWnd)
         {
-            return bmd(dialog, (ushort)nIDTemplate, pParentWnd);
+            return DialogCreate(dialog, (ushort)nIDTemplate, pParentWnd);
         }
         internal static unsafe void NormalizeRect(CRect* rect)
         {
@@ -150,7 +150,7 @@ namespace CameraMonitor
                 {
                     ((int*)data)[1] = 0;
                     ((int*)data)[2] = 1;
-                    *(int*)data = clr(text);
+                    *(int*)data = ConvertStringToBSTR(text);
                     result = data;
                 }
                 else
@@ -240,7 +240,7 @@ namespace CameraMonitor
             {
                 if (data != null)
                 {
-                    result = (_bstr_t.Data_t*)bmi(data, self, source);
+                    result = (_bstr_t.Data_t*)ConstructBstrData(data, self, source);
                 }
                 else
                 {
@@ -267,7 +267,7 @@ namespace CameraMonitor
             uint previous = (uint)(*(int*)self);
             if (previous != 0u)
             {
-                bml(previous);
+                ReleaseBstrData(previous);
                 *(int*)self = 0;
             }
 
@@ -290,7 +290,7 @@ namespace CameraMonitor
             narrow = (uint)(((int*)data)[1]);
             if (narrow != 0u)
             {
-                cmp(narrow);
+                DeleteArray(narrow);
                 ((int*)data)[1] = 0;
             }
         }
@@ -301,7 +301,7 @@ namespace CameraMonitor
             uint data = (uint)(*(int*)self);
             if (data != 0u)
             {
-                bml(data);
+                ReleaseBstrData(data);
                 *(int*)self = 0;
             }
         }
@@ -374,7 +374,7 @@ namespace CameraMonitor
             ((int*)init)[8] = 0;
             // Failure to set up the critical section is not thrown. It is stored as an HRESULT in
             // int 8, and the token and count start at zero either way.
-            if (clu((_RTL_CRITICAL_SECTION*)((byte*)init + 4L), 0u, 0u) == 0)
+            if (InitializeCriticalSectionEx((_RTL_CRITICAL_SECTION*)((byte*)init + 4L), 0u, 0u) == 0)
             {
                 uint error = (uint)(GetLastError());
                 var hr = default(int);
@@ -494,13 +494,13 @@ namespace CameraMonitor
 
         internal static unsafe CRuntimeClass* GetDlg3gpRuntimeClass()
         {
-            return cmn();
+            return DialogExGetThisClass();
         }
 
         internal static unsafe void Dlg3gpDoDataExchange(CDlg3gp* dialog, CDataExchange* pDX)
         {
-            DDX_Text(pDX, 1005, (ATL.aw*)((byte*)dialog + 208L));
-            DDX_Text(pDX, 1006, (ATL.aw*)((byte*)dialog + 212L));
+            DDX_Text(pDX, 1005, (ATL.CStringT*)((byte*)dialog + 208L));
+            DDX_Text(pDX, 1006, (ATL.CStringT*)((byte*)dialog + 212L));
         }
 
         internal static unsafe AFX_MSGMAP* Dlg3gpGetMessageMap(CDlg3gp* dialog)
@@ -510,7 +510,7 @@ namespace CameraMonitor
 
         internal static unsafe CRuntimeClass* GetGeigerSettingRuntimeClass()
         {
-            return cmn();
+            return DialogExGetThisClass();
         }
 
         internal static unsafe void GeigerSettingDoDataExchange(CDlgGeigerSetting* dialog, CDataExchange* pDX)
@@ -559,7 +559,7 @@ namespace CameraMonitor
             // The two checkboxes drive the control states. The check at byte 240 (int 60) enables
             // the controls at 248 and 376. The check at byte 504 (int 126), when set, disables the
             // controls at 512 and 640.
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             cnu((CWnd*)((byte*)dialog + 248L), (int)((int*)dialog)[60]);
             cnu((CWnd*)((byte*)dialog + 376L), (int)((int*)dialog)[60]);
             var enableSecond = default(int);
@@ -569,7 +569,7 @@ namespace CameraMonitor
             cnu((CWnd*)((byte*)dialog + 512L), enableFirst);
             enableSecond = ((int*)dialog)[126] == 0 ? 1 : 0;
             cnu((CWnd*)((byte*)dialog + 640L), enableSecond);
-            cly((CWnd*)dialog, 0);
+            WndUpdateData((CWnd*)dialog, 0);
         }
 
         internal static unsafe void GeigerSettingOnFirstCheck(CDlgGeigerSetting* dialog)
@@ -586,7 +586,7 @@ namespace CameraMonitor
 
         internal static unsafe int GeigerSettingOnInitDialog(CDlgGeigerSetting* dialog)
         {
-            cmb((CDialog*)dialog);
+            DialogOnInitDialog((CDialog*)dialog);
             // The controls are synced once after base init. Without this they would show the
             // template defaults until the first click.
             GeigerSettingUpdateControls(dialog);
@@ -595,7 +595,7 @@ namespace CameraMonitor
 
         internal static unsafe CRuntimeClass* GetOwlSettingRuntimeClass()
         {
-            return cmn();
+            return DialogExGetThisClass();
         }
 
         internal static unsafe void OwlSettingDoDataExchange(CDlgOwlSetting* dialog, CDataExchange* pDX)
@@ -635,7 +635,7 @@ namespace CameraMonitor
 
         internal static unsafe void OwlSettingUpdateControls(CDlgOwlSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             var enabledSixth = default(int);
             var enabledFifth = default(int);
             var enabledFourth = default(int);
@@ -655,7 +655,7 @@ namespace CameraMonitor
             cnu((CWnd*)((byte*)dialog + 1152L), enabledFifth);
             enabledSixth = ((int*)dialog)[152] == 0 ? 1 : 0;
             cnu((CWnd*)((byte*)dialog + 1280L), enabledSixth);
-            cly((CWnd*)dialog, 0);
+            WndUpdateData((CWnd*)dialog, 0);
         }
 
         internal static unsafe void OwlSettingOnCheck(CDlgOwlSetting* dialog)
@@ -665,20 +665,20 @@ namespace CameraMonitor
 
         internal static unsafe int OwlSettingOnInitDialog(CDlgOwlSetting* dialog)
         {
-            cmb((CDialog*)dialog);
+            DialogOnInitDialog((CDialog*)dialog);
             OwlSettingUpdateControls(dialog);
             return 1;
         }
 
         internal static unsafe CRuntimeClass* GetSettingRuntimeClass()
         {
-            return cmn();
+            return DialogExGetThisClass();
         }
 
         internal static unsafe void SettingDoDataExchange(CDlgSetting* dialog, CDataExchange* pDX)
         {
             DDX_Radio(pDX, 1010, (int*)((byte*)dialog + 236L));
-            DDX_Text(pDX, 1008, (ATL.aw*)((byte*)dialog + 264L));
+            DDX_Text(pDX, 1008, (ATL.CStringT*)((byte*)dialog + 264L));
             DDX_Check(pDX, 1023, (int*)((byte*)dialog + 268L));
             DDX_Text(pDX, 1024, (int*)((byte*)dialog + 272L));
             DDX_Control(pDX, 1024, (CWnd*)((byte*)dialog + 304L));
@@ -692,7 +692,7 @@ namespace CameraMonitor
             DDX_Control(pDX, 1029, (CWnd*)((byte*)dialog + 832L));
             DDX_CBIndex(pDX, 1029, (int*)((byte*)dialog + 960L));
             DDX_CBIndex(pDX, 1030, (int*)((byte*)dialog + 964L));
-            DDX_Text(pDX, 1014, (ATL.aw*)((byte*)dialog + 972L));
+            DDX_Text(pDX, 1014, (ATL.CStringT*)((byte*)dialog + 972L));
             DDX_CBIndex(pDX, 1042, (int*)((byte*)dialog + 976L));
             DDX_Control(pDX, 1042, (CWnd*)((byte*)dialog + 984L));
             DDX_Control(pDX, 1052, (CWnd*)((byte*)dialog + 1504L));
@@ -808,7 +808,7 @@ namespace CameraMonitor
             DDX_Control(pDX, 1091, (CWnd*)((byte*)dialog + 9504L));
             DDX_CBIndex(pDX, 1031, (int*)((byte*)dialog + 9632L));
             DDX_Control(pDX, 1016, (CWnd*)((byte*)dialog + 9640L));
-            DDX_Text(pDX, 1016, (ATL.aw*)((byte*)dialog + 9768L));
+            DDX_Text(pDX, 1016, (ATL.CStringT*)((byte*)dialog + 9768L));
             DDX_Check(pDX, 1089, (int*)((byte*)dialog + 9772L));
             DDX_Control(pDX, 1049, (CWnd*)((byte*)dialog + 9776L));
         }
@@ -820,20 +820,20 @@ namespace CameraMonitor
 
         internal static unsafe void SettingOnDisableOption(CDlgSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             // The control at byte 9776 (ID 1049) is the only one these two option handlers toggle.
             cnu((CWnd*)((byte*)dialog + 9776L), 0);
         }
 
         internal static unsafe void SettingOnEnableOption(CDlgSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             cnu((CWnd*)((byte*)dialog + 9776L), 1);
         }
 
         internal static unsafe void SettingOnCheckEnableEdit(CDlgSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             // Int 67 is the check at byte 268 (ID 1023). It gates the edit control at byte 304 (ID
             // 1024).
             if (((int*)dialog)[67] != 0)
@@ -848,7 +848,7 @@ namespace CameraMonitor
 
         internal static unsafe void SettingOnCheckEnableStartTime(CDlgSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             // Int 69 is the check at byte 276 (ID 1022). It gates the start-time picker at byte
             // 432 and the combo at byte 832 together.
             if (((int*)dialog)[69] == 0)
@@ -865,7 +865,7 @@ namespace CameraMonitor
 
         internal static unsafe void SettingOnCheckEnableEndTime(CDlgSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
             // Int 72 is the check at byte 288 (ID 1032). It gates the end-time picker at byte 688
             // and the combo at byte 560 together.
             if (((int*)dialog)[72] == 0)
@@ -882,12 +882,12 @@ namespace CameraMonitor
 
         internal static unsafe void SettingUpdateData(CDlgSetting* dialog)
         {
-            cly((CWnd*)dialog, 1);
+            WndUpdateData((CWnd*)dialog, 1);
         }
 
         internal static unsafe void DestroyUserAddress(CUserAddress* address)
         {
-            cne((ATL.aw*)address);
+            DestructCString((ATL.CStringT*)address);
         }
 
         internal static unsafe void SettingOnRemoveAddress(CDlgSetting* dialog)
@@ -899,7 +899,7 @@ namespace CameraMonitor
             selection = SendMessageW(((int*)dialog)[416], 392u, 0u, 0);
             if (selection != -1)
             {
-                brw((bc*)((byte*)dialog + 212L), selection, 1);
+                ArrayRemoveAt((CArray<CUserAddress>*)((byte*)dialog + 212L), selection, 1);
                 brk(dialog);
                 // After removal no entry is selected, so the two buttons at bytes 1760 and 1888
                 // are disabled until a new selection is made.

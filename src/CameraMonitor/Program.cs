@@ -9,10 +9,10 @@ namespace CameraMonitor
         internal static unsafe CDlgSetting* NewSetting(string[] addresses)
         {
             var dialog = Construct<CDlgSetting>(&GetSettingRuntimeClass, &SettingDoDataExchange, &SettingGetMessageMap, &SettingOnInitDialog);
-            bsb((bc*)((byte*)dialog + 212L), addresses.Length, -1);
+            ArraySetSize((CArray<CUserAddress>*)((byte*)dialog + 212L), addresses.Length, -1);
             for (int index = 0; index < addresses.Length; index++)
             {
-                SetCString((ATL.aw*)(((int*)dialog)[54] + index * 20), addresses[index]);
+                SetCString((ATL.CStringT*)(((int*)dialog)[54] + index * 20), addresses[index]);
             }
             return dialog;
         }
@@ -28,7 +28,7 @@ namespace CameraMonitor
         /// <summary>Opens camera 0 (its number kept at 268) at 320x240 and allocates the four frame buffers at 240..252.</summary>
         internal static unsafe int CameraDlgOnInitDialog(CCameraDlg* dialog)
         {
-            cmb((CDialog*)dialog);
+            DialogOnInitDialog((CDialog*)dialog);
             ((int*)dialog)[67] = 0;
             EWC_Open(((int*)dialog)[67], 320, 240, 30d);
             for (int index = 60; index < 64; index++)
@@ -40,7 +40,7 @@ namespace CameraMonitor
 
         internal static unsafe int SettingOnInitDialog(CDlgSetting* dialog)
         {
-            cmb((CDialog*)dialog);
+            DialogOnInitDialog((CDialog*)dialog);
             brk(dialog);
             return 1;
         }
