@@ -84,7 +84,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* SmtpSettingGetMessageMap(DlgSmtpSetting* dialog)
     {
-        return Module1.bst();
+        return Module1.SmtpSettingGetThisMessageMap();
     }
     internal static unsafe void SmtpSettingUpdateControls(DlgSmtpSetting* dialog)
     {
@@ -165,7 +165,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* TempSettingGetMessageMap(CDlgTempSetting* dialog)
     {
-        return Module1.btg();
+        return Module1.TempSettingGetThisMessageMap();
     }
     /// <summary>
     /// The call with 1 comes before the checkbox fields at 288..300 and 1592/1596 are read, and the
@@ -262,7 +262,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* TestMailGetMessageMap(CDlgTestMail* dialog)
     {
-        return Module1.buc();
+        return Module1.TestMailGetThisMessageMap();
     }
     internal static unsafe void TestMailHandler(CDlgTestMail* dialog)
     {
@@ -281,7 +281,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* TestMailSendGetMessageMap(CDlgTestMailSend* dialog)
     {
-        return Module1.but();
+        return Module1.TestMailSendGetThisMessageMap();
     }
     internal static unsafe CRuntimeClass* UserAddressDialogGetRuntimeClass()
     {
@@ -386,7 +386,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* GeigerDialogGetMessageMap(CGeigerDlg* dialog)
     {
-        return Module1.bxh();
+        return Module1.GeigerDialogGetThisMessageMap();
     }
     internal static unsafe void GeigerDialogOnGetMinMaxInfo(CGeigerDlg* dialog, tagMINMAXINFO* lpMMI)
     {
@@ -397,7 +397,7 @@ internal partial class Module1
     internal static unsafe void GeigerDialogOnEndSession(CGeigerDlg* dialog, int bEnding)
     {
         Module1.DialogOnEndSession((CDialog*)dialog, bEnding);
-        Module1.bxl(dialog);
+        Module1.GeigerDialogStoreRecords(dialog);
     }
     internal static unsafe void GeigerDialogOnDestroy(CGeigerDlg* dialog)
     {
@@ -406,17 +406,17 @@ internal partial class Module1
         // the window is gone.
         Module1.KillTimer(*(int*)((nint)dialog + 32), 26);
         Module1.KillTimer(*(int*)((nint)dialog + 32), 27);
-        Module1.bxl(dialog);
+        Module1.GeigerDialogStoreRecords(dialog);
     }
     internal static unsafe void GeigerDialogOnTimer(CGeigerDlg* dialog, uint nIDEvent)
     {
-        Module1.bxq(dialog);
+        Module1.GeigerDialogAddRecord(dialog);
         Module1.InvalidateRect(*(int*)((nint)dialog + 32), null, 0);
         // Every tick redraws without erasing the background. Only timer 27 also triggers the extra
         // call.
         if (nIDEvent == 27)
         {
-            Module1.bxl(dialog);
+            Module1.GeigerDialogStoreRecords(dialog);
         }
         Module1.WndDefault((CWnd*)dialog);
     }
@@ -466,7 +466,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* AppGetMessageMap(CGetVolumeApp* app)
     {
-        return Module1.byo();
+        return Module1.AppGetThisMessageMap();
     }
     internal static unsafe void ListRemoveAll(CList* list)
     {
@@ -527,7 +527,7 @@ internal partial class Module1
     }
     internal static unsafe void* MailDelete(CMail* mail, uint flags)
     {
-        Module1.cai(mail);
+        Module1.DestructMail(mail);
         // Bit 0 of flags decides whether the 60-byte block is freed as well. The cleanup call
         // above it always runs either way.
         if ((flags & 1) != 0)
@@ -544,7 +544,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* AboutGetMessageMap(CAboutDlg* dialog)
     {
-        return Module1.cba();
+        return Module1.AboutGetThisMessageMap();
     }
     internal static unsafe void VolumeDialogDoDataExchange(CGetVolumeDlg* dialog, CDataExchange* pDX)
     {
@@ -566,7 +566,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* VolumeDialogGetMessageMap(CGetVolumeDlg* dialog)
     {
-        return Module1.cbf();
+        return Module1.VolumeDialogGetThisMessageMap();
     }
     internal static unsafe HICON__* VolumeDialogGetIcon(CGetVolumeDlg* dialog)
     {
@@ -623,7 +623,7 @@ internal partial class Module1
     internal static unsafe void VolumeDialogOnEndSession(CGetVolumeDlg* dialog, int bEnding)
     {
         Module1.DialogOnEndSession((CDialog*)dialog, bEnding);
-        Module1.ccg(dialog);
+        Module1.VolumeDialogStopMonitoring(dialog);
     }
     internal static unsafe void VolumeDialogOnClose(CGetVolumeDlg* dialog)
     {
@@ -660,7 +660,7 @@ internal partial class Module1
     }
     internal static unsafe AFX_MSGMAP* OwlDialogGetMessageMap(COwlDlg* dialog)
     {
-        return Module1.cdt();
+        return Module1.OwlDialogGetThisMessageMap();
     }
     internal static unsafe void OwlDialogOnSize(COwlDlg* dialog, uint nType, int cx, int cy)
     {
@@ -690,7 +690,7 @@ internal partial class Module1
     internal static unsafe void OwlDialogOnEndSession(COwlDlg* dialog, int bEnding)
     {
         Module1.DialogOnEndSession((CDialog*)dialog, bEnding);
-        Module1.cdz(dialog);
+        Module1.OwlDialogStopTimers(dialog);
     }
     internal static unsafe void OwlDialogOnDestroy(COwlDlg* dialog)
     {
@@ -698,6 +698,6 @@ internal partial class Module1
         // Timers 38 and 39 belong to this dialog; both are killed here before the final call.
         Module1.KillTimer(*(int*)((nint)dialog + 32), 38);
         Module1.KillTimer(*(int*)((nint)dialog + 32), 39);
-        Module1.cdz(dialog);
+        Module1.OwlDialogStopTimers(dialog);
     }
 }

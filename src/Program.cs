@@ -90,34 +90,35 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe AFX_MSGMAP* bst() =>
-        MessageMap(nameof(bst), DialogMap(), Command<DlgSmtpSetting>(1010, &SmtpSettingUpdateControls));
+    internal static unsafe AFX_MSGMAP* SmtpSettingGetThisMessageMap() =>
+        MessageMap(nameof(SmtpSettingGetThisMessageMap), DialogMap(), Command<DlgSmtpSetting>(1010, &SmtpSettingUpdateControls));
 
-    internal static unsafe AFX_MSGMAP* btg() => MessageMap(nameof(btg), DialogMap(),
+    internal static unsafe AFX_MSGMAP* TempSettingGetThisMessageMap() => MessageMap(nameof(TempSettingGetThisMessageMap), DialogMap(),
         Command<CDlgTempSetting>(1022, &TempSettingOnControlChanged1), Command<CDlgTempSetting>(1023, &TempSettingOnControlChanged2),
         Command<CDlgTempSetting>(1024, &TempSettingOnControlChanged3), Command<CDlgTempSetting>(1025, &TempSettingOnControlChanged4),
         Command<CDlgTempSetting>(1026, &TempSettingOnControlChanged5), Command<CDlgTempSetting>(1027, &TempSettingOnControlChanged6));
 
-    internal static unsafe AFX_MSGMAP* buc() => MessageMap(nameof(buc), DialogMap(), Command<CDlgTestMail>(1003, &TestMailHandler));
+    internal static unsafe AFX_MSGMAP* TestMailGetThisMessageMap() =>
+        MessageMap(nameof(TestMailGetThisMessageMap), DialogMap(), Command<CDlgTestMail>(1003, &TestMailHandler));
 
-    internal static unsafe AFX_MSGMAP* but() => MessageMap(nameof(but), DialogMap());
+    internal static unsafe AFX_MSGMAP* TestMailSendGetThisMessageMap() => MessageMap(nameof(TestMailSendGetThisMessageMap), DialogMap());
 
-    internal static unsafe AFX_MSGMAP* cba() => MessageMap(nameof(cba), DialogMap());
+    internal static unsafe AFX_MSGMAP* AboutGetThisMessageMap() => MessageMap(nameof(AboutGetThisMessageMap), DialogMap());
 
-    internal static unsafe AFX_MSGMAP* byo() => MessageMap(nameof(byo), null);
+    internal static unsafe AFX_MSGMAP* AppGetThisMessageMap() => MessageMap(nameof(AppGetThisMessageMap), null);
 
-    internal static unsafe AFX_MSGMAP* bxh() => MessageMap(nameof(bxh), DialogMap(),
+    internal static unsafe AFX_MSGMAP* GeigerDialogGetThisMessageMap() => MessageMap(nameof(GeigerDialogGetThisMessageMap), DialogMap(),
         OnGetMinMaxInfo<CGeigerDlg>(&GeigerDialogOnGetMinMaxInfo), OnEndSession<CGeigerDlg>(&GeigerDialogOnEndSession),
         OnDestroy<CGeigerDlg>(&GeigerDialogOnDestroy), OnTimer<CGeigerDlg>(&GeigerDialogOnTimer));
 
-    internal static unsafe AFX_MSGMAP* cbf() => MessageMap(nameof(cbf), DialogMap(),
+    internal static unsafe AFX_MSGMAP* VolumeDialogGetThisMessageMap() => MessageMap(nameof(VolumeDialogGetThisMessageMap), DialogMap(),
         OnSize<CGetVolumeDlg>(&VolumeDialogOnSize), OnGetMinMaxInfo<CGetVolumeDlg>(&VolumeDialogOnGetMinMaxInfo),
         OnEndSession<CGetVolumeDlg>(&VolumeDialogOnEndSession), OnClose<CGetVolumeDlg>(&VolumeDialogOnClose),
         OnQueryDragIcon<CGetVolumeDlg>(&VolumeDialogGetIcon), Command<CGetVolumeDlg>(1031, &VolumeDialogOnStop),
         Command<CGetVolumeDlg>(1022, &VolumeDialogUpdateData, lastId: 1023), Command<CGetVolumeDlg>(1032, &VolumeDialogUpdateData, lastId: 1035),
         Command<CGetVolumeDlg>(1037, &VolumeDialogUpdateData));
 
-    internal static unsafe AFX_MSGMAP* cdt() => MessageMap(nameof(cdt), DialogMap(),
+    internal static unsafe AFX_MSGMAP* OwlDialogGetThisMessageMap() => MessageMap(nameof(OwlDialogGetThisMessageMap), DialogMap(),
         OnSize<COwlDlg>(&OwlDialogOnSize), OnGetMinMaxInfo<COwlDlg>(&OwlDialogOnGetMinMaxInfo),
         OnEndSession<COwlDlg>(&OwlDialogOnEndSession), OnDestroy<COwlDlg>(&OwlDialogOnDestroy));
 
@@ -153,7 +154,7 @@ internal partial class Module1
     }
 
     /// <summary>A tick: the counter's reading since the last tick becomes a new record.</summary>
-    internal static unsafe void bxq(CGeigerDlg* dialog)
+    internal static unsafe void GeigerDialogAddRecord(CGeigerDlg* dialog)
     {
         var records = (CArray<CGeigerRecord>*)((nint)dialog + 208);
         int count = *(int*)((nint)records + 8);
@@ -163,7 +164,7 @@ internal partial class Module1
         *(int*)((nint)record + 8) = Module1.GeigerCounterRead();
     }
 
-    internal static unsafe void bxl(CGeigerDlg* dialog)
+    internal static unsafe void GeigerDialogStoreRecords(CGeigerDlg* dialog)
     {
         SerializeFile("geiger.dat", false, (CArray<CGeigerRecord>*)((nint)dialog + 208), &SerializeGeigerRecordArray);
     }
@@ -179,19 +180,19 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ccg(CGetVolumeDlg* dialog)
+    internal static unsafe void VolumeDialogStopMonitoring(CGetVolumeDlg* dialog)
     {
         *(int*)((nint)dialog + 280) = 0;
     }
 
-    internal static unsafe void cdz(COwlDlg* dialog)
+    internal static unsafe void OwlDialogStopTimers(COwlDlg* dialog)
     {
         Module1.KillTimer(*(int*)((nint)dialog + 32), 38);
         Module1.KillTimer(*(int*)((nint)dialog + 32), 39);
     }
 
     /// <summary>~CMail: its fourteen CStrings.</summary>
-    internal static unsafe void cai(CMail* mail)
+    internal static unsafe void DestructMail(CMail* mail)
     {
         for (int offset = 4; offset < 60; offset += 4)
         {

@@ -112,7 +112,7 @@ public unsafe class HelperTests
             Assert.Equal(0, Int(list, 32));
         });
         var records = (CGeigerRecordArray*)((byte*)dialog + 208);
-        Module1.bxq(dialog);
+        Module1.GeigerDialogAddRecord(dialog);
         int data = Int(records, 4);
         Module1.GeigerRecordArrayDestroy(records);
         Assert.False(Module1.LiveBlocks.ContainsKey(data));

@@ -54,7 +54,7 @@ public unsafe class MainWindowTests
     {
         var app = Module1.NewGetVolumeApp();
         var map = Module1.Table(app)->GetMessageMap(app);
-        Assert.True(map == Module1.byo());
+        Assert.True(map == Module1.AppGetThisMessageMap());
         Assert.Equal(0u, map->lpEntries->nMessage);
         Assert.NotEqual(0, Module1.AppHasFlag1((CWinApp*)app));
         Assert.Equal(0, Module1.AppHasFlag2((CWinApp*)app) | Module1.AppHasFlag4((CWinApp*)app) | Module1.AppHasFlag8((CWinApp*)app)

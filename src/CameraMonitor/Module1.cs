@@ -69,18 +69,18 @@ namespace CameraMonitor
         }
         internal static unsafe AFX_MSGMAP* CameraDlgGetMessageMap(CCameraDlg* dialog)
         {
-            return blm();
+            return CameraDlgGetThisMessageMap();
         }
         internal static unsafe void CameraDlgOnEndSession(CCameraDlg* dialog, int bEnding)
         {
             // Base handling runs first, then the same cleanup that OnDestroy runs.
             DialogOnEndSession((CDialog*)dialog, bEnding);
-            bls(dialog);
+            CameraDlgStopCamera(dialog);
         }
         internal static unsafe void CameraDlgOnDestroy(CCameraDlg* dialog)
         {
             DialogExOnDestroy((CDialogEx*)dialog);
-            bls(dialog);
+            CameraDlgStopCamera(dialog);
             // The int at index 67 (byte 268) is the handle passed to both EWC_Close and
             // EWC_PropertyPage. It is closed before the buffers below are freed.
             EWC_Close(((int*)dialog)[67]);
@@ -505,7 +505,7 @@ namespace CameraMonitor
 
         internal static unsafe AFX_MSGMAP* Dlg3gpGetMessageMap(CDlg3gp* dialog)
         {
-            return bou();
+            return Dlg3gpGetThisMessageMap();
         }
 
         internal static unsafe CRuntimeClass* GetGeigerSettingRuntimeClass()
@@ -551,7 +551,7 @@ namespace CameraMonitor
 
         internal static unsafe AFX_MSGMAP* GeigerSettingGetMessageMap(CDlgGeigerSetting* dialog)
         {
-            return bpi();
+            return GeigerSettingGetThisMessageMap();
         }
 
         internal static unsafe void GeigerSettingUpdateControls(CDlgGeigerSetting* dialog)
@@ -630,7 +630,7 @@ namespace CameraMonitor
 
         internal static unsafe AFX_MSGMAP* OwlSettingGetMessageMap(CDlgOwlSetting* dialog)
         {
-            return bpz();
+            return OwlSettingGetThisMessageMap();
         }
 
         internal static unsafe void OwlSettingUpdateControls(CDlgOwlSetting* dialog)
@@ -815,7 +815,7 @@ namespace CameraMonitor
 
         internal static unsafe AFX_MSGMAP* SettingGetMessageMap(CDlgSetting* dialog)
         {
-            return bqz();
+            return SettingGetThisMessageMap();
         }
 
         internal static unsafe void SettingOnDisableOption(CDlgSetting* dialog)
@@ -900,7 +900,7 @@ namespace CameraMonitor
             if (selection != -1)
             {
                 ArrayRemoveAt((CArray<CUserAddress>*)((byte*)dialog + 212L), selection, 1);
-                brk(dialog);
+                SettingFillAddressList(dialog);
                 // After removal no entry is selected, so the two buttons at bytes 1760 and 1888
                 // are disabled until a new selection is made.
                 cnu((CWnd*)((byte*)dialog + 1760L), 0);

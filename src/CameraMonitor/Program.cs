@@ -41,34 +41,36 @@ namespace CameraMonitor
         internal static unsafe int SettingOnInitDialog(CDlgSetting* dialog)
         {
             DialogOnInitDialog((CDialog*)dialog);
-            brk(dialog);
+            SettingFillAddressList(dialog);
             return 1;
         }
 
-        internal static unsafe AFX_MSGMAP* blm() => MessageMap(nameof(blm), DialogMap(),
+        internal static unsafe AFX_MSGMAP* CameraDlgGetThisMessageMap() => MessageMap(nameof(CameraDlgGetThisMessageMap), DialogMap(),
             OnEndSession<CCameraDlg>(&CameraDlgOnEndSession), OnDestroy<CCameraDlg>(&CameraDlgOnDestroy),
             OnGetMinMaxInfo<CCameraDlg>(&CameraDlgOnGetMinMaxInfo), Command<CCameraDlg>(1021, &CameraDlgOnPropertyPage));
 
-        internal static unsafe AFX_MSGMAP* bou() => MessageMap(nameof(bou), DialogMap());
+        internal static unsafe AFX_MSGMAP* Dlg3gpGetThisMessageMap() => MessageMap(nameof(Dlg3gpGetThisMessageMap), DialogMap());
 
-        internal static unsafe AFX_MSGMAP* bpi() => MessageMap(nameof(bpi), DialogMap(),
-            Command<CDlgGeigerSetting>(1023, &GeigerSettingOnFirstCheck), Command<CDlgGeigerSetting>(1026, &GeigerSettingOnSecondCheck));
+        internal static unsafe AFX_MSGMAP* GeigerSettingGetThisMessageMap() =>
+            MessageMap(nameof(GeigerSettingGetThisMessageMap), DialogMap(),
+                Command<CDlgGeigerSetting>(1023, &GeigerSettingOnFirstCheck), Command<CDlgGeigerSetting>(1026, &GeigerSettingOnSecondCheck));
 
-        internal static unsafe AFX_MSGMAP* bpz() => MessageMap(nameof(bpz), DialogMap(), Command<CDlgOwlSetting>(1022, &OwlSettingOnCheck));
+        internal static unsafe AFX_MSGMAP* OwlSettingGetThisMessageMap() =>
+            MessageMap(nameof(OwlSettingGetThisMessageMap), DialogMap(), Command<CDlgOwlSetting>(1022, &OwlSettingOnCheck));
 
-        internal static unsafe AFX_MSGMAP* bqz() => MessageMap(nameof(bqz), DialogMap(),
+        internal static unsafe AFX_MSGMAP* SettingGetThisMessageMap() => MessageMap(nameof(SettingGetThisMessageMap), DialogMap(),
             Command<CDlgSetting>(1010, &SettingOnDisableOption), Command<CDlgSetting>(1011, &SettingOnEnableOption),
             Command<CDlgSetting>(1023, &SettingOnCheckEnableEdit), Command<CDlgSetting>(1022, &SettingOnCheckEnableStartTime),
             Command<CDlgSetting>(1032, &SettingOnCheckEnableEndTime), Command<CDlgSetting>(1055, &SettingOnRemoveAddress),
             Command<CDlgSetting>(1003, &SettingOnAddressSelChange, code: 1), Command<CDlgSetting>(1052, &SettingUpdateData));
 
-        internal static unsafe void bls(CCameraDlg* dialog)
+        internal static unsafe void CameraDlgStopCamera(CCameraDlg* dialog)
         {
             EWC_Stop(((int*)dialog)[67]);
         }
 
         /// <summary>Refills list 1003 from the address array at 212.</summary>
-        internal static unsafe void brk(CDlgSetting* dialog)
+        internal static unsafe void SettingFillAddressList(CDlgSetting* dialog)
         {
             SendMessageW(((int*)dialog)[416], 388u, 0u, 0);
             for (int index = 0; index < ((int*)dialog)[55]; index++)
