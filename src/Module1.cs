@@ -485,43 +485,43 @@ internal partial class Module1
         Module1.PlexFreeDataChain(*(int*)((nint)list + 20));
         *(int*)((nint)list + 20) = 0;
     }
-    internal static unsafe uint AppGetTimeout(CWinApp* app)
+    internal static unsafe uint AppGetApplicationRecoveryPingInterval(CWinApp* app)
     {
         return 5000;
     }
-    internal static unsafe void* AppGetHandle(CWinApp* app)
+    internal static unsafe void* AppGetApplicationRecoveryParameter(CWinApp* app)
     {
         return null;
     }
-    internal static unsafe uint AppGetDefaultValue(CWinApp* app)
+    internal static unsafe uint AppGetApplicationRestartFlags(CWinApp* app)
     {
         return 0;
     }
     /// <summary>
-    /// These methods return the masked bit itself, not 0 or 1. For example, AppHasFlag32 returns 32
-    /// or 0, so callers should test for a non-zero result.
+    /// These methods return the masked bit itself, not 0 or 1. For example,
+    /// AppRestoreAutosavedFilesAtRestart returns 32 or 0, so callers should test for a non-zero result.
     /// </summary>
-    internal static unsafe int AppHasFlag32(CWinApp* app)
+    internal static unsafe int AppRestoreAutosavedFilesAtRestart(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 32;
     }
-    internal static unsafe int AppHasFlag16(CWinApp* app)
+    internal static unsafe int AppReopenPreviousFilesAtRestart(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 16;
     }
-    internal static unsafe int AppHasFlag8(CWinApp* app)
+    internal static unsafe int AppSupportsAutosaveAtInterval(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 8;
     }
-    internal static unsafe int AppHasFlag4(CWinApp* app)
+    internal static unsafe int AppSupportsAutosaveAtRestart(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 4;
     }
-    internal static unsafe int AppHasFlag2(CWinApp* app)
+    internal static unsafe int AppSupportsApplicationRecovery(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 2;
     }
-    internal static unsafe int AppHasFlag1(CWinApp* app)
+    internal static unsafe int AppSupportsRestartManager(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 1;
     }

@@ -56,10 +56,11 @@ public unsafe class MainWindowTests
         var map = Module1.Table(app)->GetMessageMap(app);
         Assert.True(map == Module1.AppGetThisMessageMap());
         Assert.Equal(0u, map->lpEntries->nMessage);
-        Assert.NotEqual(0, Module1.AppHasFlag1((CWinApp*)app));
-        Assert.Equal(0, Module1.AppHasFlag2((CWinApp*)app) | Module1.AppHasFlag4((CWinApp*)app) | Module1.AppHasFlag8((CWinApp*)app)
-            | Module1.AppHasFlag16((CWinApp*)app) | Module1.AppHasFlag32((CWinApp*)app));
-        Assert.Equal(5000u, Module1.AppGetTimeout((CWinApp*)app));
+        Assert.NotEqual(0, Module1.AppSupportsRestartManager((CWinApp*)app));
+        Assert.Equal(0, Module1.AppSupportsApplicationRecovery((CWinApp*)app) | Module1.AppSupportsAutosaveAtRestart((CWinApp*)app)
+            | Module1.AppSupportsAutosaveAtInterval((CWinApp*)app) | Module1.AppReopenPreviousFilesAtRestart((CWinApp*)app)
+            | Module1.AppRestoreAutosavedFilesAtRestart((CWinApp*)app));
+        Assert.Equal(5000u, Module1.AppGetApplicationRecoveryPingInterval((CWinApp*)app));
         Assert.Equal(1, Module1.Main(new[] { "CNoSuchWindow" }));
     }
 }
