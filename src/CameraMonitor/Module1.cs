@@ -5,8 +5,7 @@ namespace CameraMonitor
         internal static unsafe void AddHistoryValue(CCameraDlg* dialog, double value)
         {
             CCameraDlg* slot;
-            var remaining = default(int);
-            remaining = 29;
+            int remaining = 29;
             // The history is 30 doubles from byte 288 (index 36, newest) to byte 520 (index 65,
             // oldest). The walk starts at the oldest slot and moves down, so each slot is
             // overwritten only after its own value has been copied up. Walking upward would smear
@@ -356,7 +355,7 @@ namespace CameraMonitor
             // The critical section lives at byte 4 and the use count at int 7.
             ATL.CImage.CInitGDIPlus* section = (ATL.CImage.CInitGDIPlus*)((byte*)init + 4L);
             EnterCriticalSection((_RTL_CRITICAL_SECTION*)section);
-            ((int*)init)[7] = ((int*)init)[7] + (int)-1;
+            ((int*)init)[7] = ((int*)init)[7] - 1;
             if (((int*)init)[7] == 0)
             {
                 // ShutdownGdiPlus enters the same critical section again. This is valid because a
@@ -892,11 +891,10 @@ namespace CameraMonitor
 
         internal static unsafe void SettingOnRemoveAddress(CDlgSetting* dialog)
         {
-            var selection = default(int);
             // Int 416 (byte 1664) is int 8 of the control at byte 1632 (ID 1003), meaning that
             // list's window handle. A result of -1 means nothing is selected, so nothing is
             // removed.
-            selection = SendMessageW(((int*)dialog)[416], 392u, 0u, 0);
+            int selection = SendMessageW(((int*)dialog)[416], 392u, 0u, 0);
             if (selection != -1)
             {
                 ArrayRemoveAt((CArray<CUserAddress>*)((byte*)dialog + 212L), selection, 1);
